@@ -9,12 +9,10 @@ namespace Torvoza.Common.Dal
 {
     public static class DatabaseService
     {
-        /// <summary>The shop database, on the connection string in SHOP_DB.</summary>
         public static Database NewDatabase()
         {
             return new SqlDatabase(Environment.GetEnvironmentVariable("SHOP_DB"));
         }
-        /// <summary>Copies table to a new # temp table on conn; returns its name.</summary>
         public static string DataTableToSqlTmpTable(Database database, DbConnection conn, DataTable table)
         {
             string tmpTableName = "#" + Guid.NewGuid().ToString("N");
@@ -43,7 +41,6 @@ namespace Torvoza.Common.Dal
     }
     public static class Tool
     {
-        /// <summary>Runs cmd on its connection, then logs its SQL.</summary>
         public static int ExecuteNonQueryForLog(DbCommand cmd)
         {
             int rows = cmd.ExecuteNonQuery();

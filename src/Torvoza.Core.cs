@@ -10,7 +10,6 @@ namespace Torvoza.Core
     {
         public DataSet Result { get; set; }
     }
-    /// <summary>Appends where it happened, the error and the SQL to Log.txt.</summary>
     public class Log
     {
         public static readonly Log Instance = new Log();
