@@ -76,10 +76,13 @@ namespace Torvoza.Kingshop.NewDal
                     strSql.AppendLine(" SELECT Customer_ID,InTimeRangScale,OutTimeRangScale");
                     strSql.AppendLine(" FROM [" + tmpTableName + "] A");
                     strSql.AppendLine(" WHERE 1=1");
+                    using (DbTransaction tran = conn.BeginTransaction())
                     using (DbCommand cmd = database.GetSqlStringCommand(strSql.ToString()))
                     {
                         cmd.Connection = conn;
+                        cmd.Transaction = tran;
                         Tool.ExecuteNonQueryForLog(cmd);
+                        tran.Commit();
                     }
                 }
                 return result;

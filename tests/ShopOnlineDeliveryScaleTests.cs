@@ -47,10 +47,12 @@ public class ShopOnlineDeliveryScaleTests
     }
 
     [Fact]
-    public void FailedSaveThrowsAndLogsItsSql()
+    public void FailedSaveThrowsLogsItsSqlAndKeepsTheStoredSet()
     {
+        dal.SaveShopOnlineDeliveryScale(Scales("C1 0.9 0.1"));
         File.Delete("Log.txt");
         Assert.ThrowsAny<Exception>(() => dal.SaveShopOnlineDeliveryScale(new DataSet { Tables = { new DataTable { Columns = { "Customer_ID" } } } }));
         Assert.Contains("INSERT KS2_BaseSetting_OnlineDeliveryScale(", File.ReadAllText("Log.txt"));
+        Assert.Equal(new[] { "0|C1|Shop One|0.9|0.1" }, List());
     }
 }
