@@ -37,8 +37,7 @@ namespace Torvoza.Kingshop.NewDal
                     using (DbCommand cmd = database.GetSqlStringCommand(strSql.ToString()))
                     {
                         cmd.Connection = conn;
-                        DataSet ds = database.ExecuteDataSet(cmd);
-                        result.Result = ds;
+                        result.Result = database.ExecuteDataSet(cmd);
                     }
                 }
                 return result;
